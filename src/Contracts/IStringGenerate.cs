@@ -1,0 +1,9 @@
+namespace Lorreren.K8sGenCli.Contracts
+{
+    internal interface IStringGenerate
+    {
+        string Generate();
+
+        void Init();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lorreren.K8sGenCli.Entities
+{
+    public enum K8sImagePullPolicy
+    {
+        IfNotPresent,
+
+        Always,
+
+        Never
+    }
+}
