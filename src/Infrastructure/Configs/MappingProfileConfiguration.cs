@@ -108,8 +108,8 @@ internal class MappingProfileConfiguration : Profile
             {
                 // The condition skips a missing policy; without it, a null nullable's ToString
                 // would set an empty string.
-                _ = s.Condition(f => f.ImagePullPolicy.HasValue);
-                _ = s.MapFrom(f => f.ImagePullPolicy.ToString());
+                s.Condition(f => f.ImagePullPolicy.HasValue);
+                s.MapFrom(f => f.ImagePullPolicy.ToString());
             })
             .AfterMap((s, t, c) => { })
             ;

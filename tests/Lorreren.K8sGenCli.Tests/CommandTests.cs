@@ -1,0 +1,94 @@
+namespace Lorreren.K8sGenCli.Tests;
+
+public class CommandTests
+{
+    private const string Settings = """
+        { "Dockerfile": { "ExposePorts": [ { "Name": "http", "Port": 8080 } ] },
+          "K8sDeployment": { "Replicas": 2, "ServiceSpec": { "Ports": [ { "Port": 80, "TargetPort": 8080 } ] } } }
+        """;
+
+    [Fact]
+    public void Gen_writes_the_manifest_and_both_item_groups()
+    {
+        var folder = Path.Combine(TestProject.NewFolder(), "Api");
+        var csproj = TestProject.Create(folder, settings: Settings);
+
+        Assert.Equal(0, TestProject.Run(folder, "gen"));
+
+        var yaml = File.ReadAllText(Path.Combine(folder, "k8s-deployment.yaml"));
+        Assert.Contains("kind: Service", yaml);
+        Assert.Contains("kind: Deployment", yaml);
+        Assert.Contains("replicas: 2", yaml);
+        Assert.Contains("image: '{{registry_host}}/api:{{tag}}'", yaml);
+        var project = File.ReadAllText(csproj);
+        Assert.Contains("Label=\"k8sgencli\"", project);
+        Assert.Contains("Label=\"k8sgencli-appsettings\"", project);
+    }
+
+    [Fact]
+    public void Gen_keeps_an_existing_file_unless_forced()
+    {
+        var folder = Path.Combine(TestProject.NewFolder(), "Api");
+        TestProject.Create(folder);
+        var manifest = Path.Combine(folder, "k8s-deployment.yaml");
+        TestProject.Run(folder, "gen");
+        File.WriteAllText(manifest, "edited");
+
+        TestProject.Run(folder, "gen");
+        Assert.Equal("edited", File.ReadAllText(manifest));
+
+        TestProject.Run(folder, "gen", "-f");
+        Assert.Contains("kind: Deployment", File.ReadAllText(manifest));
+    }
+
+    [Fact]
+    public void Gen_multi_generates_each_listed_project()
+    {
+        var root = TestProject.NewFolder();
+        var api = TestProject.Create(Path.Combine(root, "src", "Api"));
+        var worker = TestProject.Create(Path.Combine(root, "src", "Worker"), "Microsoft.NET.Sdk");
+        File.WriteAllText(Path.Combine(root, "k8s-multi.json"),
+            """[ { "ProjectFolderName": "src/Api" }, { "ProjectFolderName": "src/Worker", "OutFolder": "deploy" } ]""");
+
+        Assert.Equal(0, TestProject.Run(root, "gen-multi", "k8s-multi.json"));
+
+        Assert.True(File.Exists(Path.Combine(root, "src", "Api", "k8s-deployment.yaml")));
+        Assert.True(File.Exists(Path.Combine(root, "src", "Worker", "deploy", "k8s-deployment.yaml")));
+        Assert.Contains("Label=\"k8sgencli\"", File.ReadAllText(api));
+        Assert.Contains("Label=\"k8sgencli\"", File.ReadAllText(worker));
+    }
+
+    [Fact]
+    public void Gen_multi_ci_leaves_the_project_file_as_it_was()
+    {
+        var root = TestProject.NewFolder();
+        var api = TestProject.Create(Path.Combine(root, "Api"));
+        var before = File.ReadAllText(api);
+        File.WriteAllText(Path.Combine(root, "k8s-multi.json"), """[ { "ProjectFolderName": "Api" } ]""");
+
+        Assert.Equal(0, TestProject.Run(root, "gen-multi-ci", "k8s-multi.json"));
+
+        Assert.True(File.Exists(Path.Combine(root, "Api", "k8s-deployment.yaml")));
+        Assert.Equal(before, File.ReadAllText(api));
+    }
+
+    [Fact]
+    public void Reset_removes_the_generated_files_and_the_item_group_but_keeps_the_settings()
+    {
+        var folder = Path.Combine(TestProject.NewFolder(), "Api");
+        var csproj = TestProject.Create(folder, settings: Settings);
+        TestProject.Run(folder, "gen");
+
+        Assert.Equal(0, TestProject.Run(folder, "reset"));
+
+        Assert.False(File.Exists(Path.Combine(folder, "k8s-deployment.yaml")));
+        Assert.True(File.Exists(Path.Combine(folder, "k8sgencli.json")));
+        Assert.DoesNotContain("Label=\"k8sgencli\"", File.ReadAllText(csproj));
+    }
+
+    [Fact]
+    public void A_folder_without_a_project_file_ends_in_the_handler()
+    {
+        Assert.Equal(-99, TestProject.Run(TestProject.NewFolder(), "gen"));
+    }
+}
