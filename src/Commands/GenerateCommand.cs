@@ -2,7 +2,6 @@ using AutoMapper;
 using Lorreren.K8sGenCli.Contracts;
 using Lorreren.K8sGenCli.Entities;
 using Spectre.Console.Cli;
-using System.ComponentModel;
 
 namespace Lorreren.K8sGenCli.Commands;
 
@@ -11,15 +10,12 @@ internal sealed class GenerateCommand(IMapper mapper, IDotnetDependentUponGenera
     public sealed class Settings : CommandSettings
     {
         [CommandOption("-f|--force")]
-        [Description("Overwrite files and project settings that exist")]
         public bool IsForce { get; set; }
 
         [CommandOption("-c|--config <CONFIG>")]
-        [Description("Settings file in the project folder (default: k8sgencli.json)")]
         public string? ConfigFile { get; set; }
 
         [CommandOption("-o|--out <OUT>")]
-        [Description("Folder for the generated files, relative to the project folder (default: .)")]
         public string OutFolder { get; set; } = ".";
     }
 

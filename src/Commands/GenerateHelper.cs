@@ -15,8 +15,10 @@ namespace Lorreren.K8sGenCli.Commands;
 internal static class GenerateHelper
 {
     public const string ConfigFileName = "k8sgencli.json";
+    public const string DockerfileName = "Dockerfile";
     public const string K8sDeploymentFileName = "k8s-deployment.yaml";
-    public static readonly string[] FileNames = [K8sDeploymentFileName];
+    public const string JenkinsfileName = "Jenkinsfile";
+    public static readonly string[] FileNames = [DockerfileName, K8sDeploymentFileName, JenkinsfileName];
 
     /// <summary>
     /// Writes the files of one project into its OutFolder, keeping a file that exists unless isForce,
@@ -34,7 +36,9 @@ internal static class GenerateHelper
         var outFolder = Directory.CreateDirectory(Path.Combine(input.ProjectFolderFull, input.OutFolder)).FullName;
         var generators = new Dictionary<string, IStringGenerate>
         {
+            [DockerfileName] = new DockerfileGenerate(input, info, config.Dockerfile),
             [K8sDeploymentFileName] = new K8sDeploymentGenerate(info, config.K8sDeployment, config.Dockerfile, mapper),
+            [JenkinsfileName] = new JenkinsfileGenerate(input, baseFolder, config.Dockerfile),
         };
         foreach (var (fileName, generate) in generators)
         {

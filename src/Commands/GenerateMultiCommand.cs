@@ -1,7 +1,6 @@
 using AutoMapper;
 using Lorreren.K8sGenCli.Contracts;
 using Spectre.Console.Cli;
-using System.ComponentModel;
 
 namespace Lorreren.K8sGenCli.Commands;
 
@@ -10,11 +9,9 @@ internal sealed class GenerateMultiCommand(IMapper mapper, IDotnetDependentUponG
     public sealed class Settings : CommandSettings
     {
         [CommandArgument(0, "<FILE>")]
-        [Description("JSON array of projects: ProjectFolderName, and optional ConfigFile and OutFolder")]
         public string File { get; set; } = "";
 
         [CommandOption("-f|--force")]
-        [Description("Overwrite files and project settings that exist")]
         public bool IsForce { get; set; }
     }
 

@@ -1,7 +1,6 @@
 using Lorreren.K8sGenCli.Contracts;
 using Lorreren.K8sGenCli.Entities;
 using Spectre.Console.Cli;
-using System.ComponentModel;
 
 namespace Lorreren.K8sGenCli.Commands;
 
@@ -10,7 +9,6 @@ internal sealed class ResetCommand(IDotnetDependentUponGenerate dependentUpon) :
     public sealed class Settings : CommandSettings
     {
         [CommandOption("-o|--out <OUT>")]
-        [Description("Folder of the generated files, relative to the project folder (default: .)")]
         public string OutFolder { get; set; } = ".";
     }
 

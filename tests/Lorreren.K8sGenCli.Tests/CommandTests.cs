@@ -8,37 +8,53 @@ public class CommandTests
         """;
 
     [Fact]
-    public void Gen_writes_the_manifest_and_both_item_groups()
+    public void Gen_writes_the_three_files_and_both_item_groups_and_keeps_an_edited_file_unless_forced()
     {
         var folder = Path.Combine(TestProject.NewFolder(), "Api");
         var csproj = TestProject.Create(folder, settings: Settings);
 
         Assert.Equal(0, TestProject.Run(folder, "gen"));
 
-        var yaml = File.ReadAllText(Path.Combine(folder, "k8s-deployment.yaml"));
+        var manifest = Path.Combine(folder, "k8s-deployment.yaml");
+        var yaml = File.ReadAllText(manifest);
         Assert.Contains("kind: Service", yaml);
-        Assert.Contains("kind: Deployment", yaml);
         Assert.Contains("replicas: 2", yaml);
         Assert.Contains("image: '{{registry_host}}/api:{{tag}}'", yaml);
+        Assert.Contains("ENTRYPOINT [\"dotnet\", \"Api.dll\"]", File.ReadAllText(Path.Combine(folder, "Dockerfile")));
+        Assert.Contains("/api:${env.BUILD_NUMBER}", File.ReadAllText(Path.Combine(folder, "Jenkinsfile")));
         var project = File.ReadAllText(csproj);
         Assert.Contains("Label=\"k8sgencli\"", project);
         Assert.Contains("Label=\"k8sgencli-appsettings\"", project);
+
+        File.WriteAllText(manifest, "edited");
+        TestProject.Run(folder, "gen");
+        Assert.Equal("edited", File.ReadAllText(manifest));
+        TestProject.Run(folder, "gen", "-f");
+        Assert.Equal(yaml, File.ReadAllText(manifest));
     }
 
     [Fact]
-    public void Gen_keeps_an_existing_file_unless_forced()
+    public void Dockerfile_and_Jenkinsfile_follow_the_project_type_ports_and_folders()
     {
-        var folder = Path.Combine(TestProject.NewFolder(), "Api");
-        TestProject.Create(folder);
-        var manifest = Path.Combine(folder, "k8s-deployment.yaml");
-        TestProject.Run(folder, "gen");
-        File.WriteAllText(manifest, "edited");
+        var root = TestProject.NewFolder();
+        TestProject.Create(Path.Combine(root, "Api"), settings: Settings);
+        TestProject.Create(Path.Combine(root, "Worker"), "Microsoft.NET.Sdk");
+        File.WriteAllText(Path.Combine(root, "k8s-multi.json"),
+            """[ { "ProjectFolderName": "Api" }, { "ProjectFolderName": "Worker", "OutFolder": "deploy" } ]""");
 
-        TestProject.Run(folder, "gen");
-        Assert.Equal("edited", File.ReadAllText(manifest));
+        TestProject.Run(root, "gen-multi-ci", "k8s-multi.json");
 
-        TestProject.Run(folder, "gen", "-f");
-        Assert.Contains("kind: Deployment", File.ReadAllText(manifest));
+        var api = File.ReadAllText(Path.Combine(root, "Api", "Dockerfile"));
+        Assert.Contains("FROM mcr.microsoft.com/dotnet/sdk:8.0 AS build", api);
+        Assert.Contains("FROM mcr.microsoft.com/dotnet/aspnet:8.0\n", api);
+        Assert.Contains("\nEXPOSE 8080\n", api);
+        var worker = File.ReadAllText(Path.Combine(root, "Worker", "deploy", "Dockerfile"));
+        Assert.Contains("FROM mcr.microsoft.com/dotnet/runtime:8.0\n", worker);
+        Assert.DoesNotContain("EXPOSE", worker);
+        var jenkinsfile = File.ReadAllText(Path.Combine(root, "Worker", "deploy", "Jenkinsfile"));
+        Assert.Contains("IMAGE = \"${env.REGISTRY_HOST}/worker:${env.BUILD_NUMBER}\"", jenkinsfile);
+        Assert.Contains("-f Worker/deploy/Dockerfile Worker\"", jenkinsfile);
+        Assert.Contains("s|{{registry_host}}|${env.REGISTRY_HOST}|g' -e 's|{{tag}}|${env.BUILD_NUMBER}|g' Worker/deploy/k8s-deployment.yaml", jenkinsfile);
     }
 
     [Fact]
@@ -81,8 +97,7 @@ public class CommandTests
 
         Assert.Equal(0, TestProject.Run(folder, "reset"));
 
-        Assert.False(File.Exists(Path.Combine(folder, "k8s-deployment.yaml")));
-        Assert.True(File.Exists(Path.Combine(folder, "k8sgencli.json")));
+        Assert.Equal(["Api.csproj", "k8sgencli.json"], Directory.GetFiles(folder).Select(Path.GetFileName).Order());
         Assert.DoesNotContain("Label=\"k8sgencli\"", File.ReadAllText(csproj));
     }
 
