@@ -51,7 +51,7 @@ public class Program
         {
             config.SetExceptionHandler((ex, resolver) =>
             {
-                AnsiConsole.MarkupLine("[red]{0}[/]", ex.Message);
+                AnsiConsole.MarkupLine("[red]{0}[/]", ex.Message.EscapeMarkup());
                 return -99;
             });
         });

@@ -20,7 +20,7 @@ internal static class PackageHelper
         try
         {
             using var httpClient = new HttpClient();
-            httpClient.BaseAddress = new Uri("https://packages.example");
+            httpClient.BaseAddress = new Uri(Environment.GetEnvironmentVariable("K8SGENCLI_FEED") ?? "https://packages.example");
             var str = httpClient.GetStringAsync(
                 "/nuget/lorreren-packages/v3/flatcontainer/lorreren.k8sgencli/index.json")
                 .Result;

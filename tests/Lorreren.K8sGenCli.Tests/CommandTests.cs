@@ -106,4 +106,16 @@ public class CommandTests
     {
         Assert.Equal(-99, TestProject.Run(TestProject.NewFolder(), "gen"));
     }
+
+    [Fact]
+    public void A_wrong_value_in_the_settings_prints_the_json_error_with_its_path()
+    {
+        var folder = TestProject.NewFolder();
+        TestProject.Create(folder, settings: """{ "K8sDeployment": { "ServiceSpec": { "Ports": [ { "Port": "eighty" } ] } } }""");
+        var output = TestProject.CaptureConsole();
+
+        Assert.Equal(-99, TestProject.Run(folder, "gen"));
+
+        Assert.Contains("$.K8sDeployment.ServiceSpec.Ports[0].Port", output.ToString());
+    }
 }

@@ -1,3 +1,5 @@
+using Spectre.Console;
+
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Lorreren.K8sGenCli.Tests;
@@ -27,7 +29,19 @@ internal static class TestProject
     /// </summary>
     public static int Run(string folder, params string[] args)
     {
+        Environment.SetEnvironmentVariable("K8SGENCLI_FEED", "http://127.0.0.1:9");
         Environment.CurrentDirectory = folder;
         return Program.Main(args);
+    }
+
+    /// <summary>
+    /// Sends what the tool prints from now on to the returned writer, in lines that do not wrap.
+    /// </summary>
+    public static StringWriter CaptureConsole()
+    {
+        var writer = new StringWriter();
+        AnsiConsole.Console = AnsiConsole.Create(new AnsiConsoleSettings { Out = new AnsiConsoleOutput(writer) });
+        AnsiConsole.Console.Profile.Width = 1000;
+        return writer;
     }
 }
