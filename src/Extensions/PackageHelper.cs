@@ -42,7 +42,7 @@ internal static class PackageHelper
         }
         catch (Exception e)
         {
-            console.MarkupLine("[red on white]Check update FAIL: {0}[/]", e.Message);
+            console.MarkupLine("[red on white]Check update FAIL: {0}[/]", e.Message.EscapeMarkup());
         }
     }
 }

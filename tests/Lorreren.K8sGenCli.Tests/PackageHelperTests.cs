@@ -9,7 +9,7 @@ public class PackageHelperTests
 {
     /// <summary>
     /// Runs the update check against a feed on this machine that lists these versions, or against
-    /// a port where nothing listens when versions is null; returns what it printed.
+    /// a port on [::1] where nothing listens when versions is null; returns what it printed.
     /// </summary>
     private static string CheckUpdate(string? versions)
     {
@@ -28,7 +28,7 @@ public class PackageHelperTests
                 context.Response.Close();
             });
         }
-        Environment.SetEnvironmentVariable("K8SGENCLI_FEED", feed);
+        Environment.SetEnvironmentVariable("K8SGENCLI_FEED", versions is null ? "http://[::1]:9/" : feed);
         var output = TestProject.CaptureConsole();
 
         PackageHelper.CheckUpdate();
