@@ -3,6 +3,7 @@ using Lorreren.K8sGenCli.Entities;
 using Lorreren.K8sGenCli.Tools;
 using Microsoft.Extensions.DependencyInjection;
 using System.Xml.Linq;
+using YamlDotNet.Core;
 using YamlDotNet.RepresentationModel;
 
 namespace Lorreren.K8sGenCli.Tests;
@@ -11,22 +12,17 @@ public class K8sDeploymentGenerateTests
 {
     private static readonly IMapper Mapper = Program.GetServices().BuildServiceProvider().GetRequiredService<IMapper>();
 
-    private static string GenerateText(K8sDeploymentConfig config)
-    {
-        var info = new DotnetProjectInfo(new FileInfo("Api.csproj"), XElement.Parse("<Project />"));
-        var dockerfile = new DockerfileConfig { Image = { Image = "api" }, ExposePorts = [new PortConfig { Name = "http", Port = 8080 }] };
-        var generate = new K8sDeploymentGenerate(info, config, dockerfile, Mapper);
-        generate.Init();
-        return generate.Generate();
-    }
-
     /// <summary>
     /// The manifest's documents, each by its kind.
     /// </summary>
     private static Dictionary<string, YamlMappingNode> Generate(K8sDeploymentConfig config)
     {
+        var info = new DotnetProjectInfo(new FileInfo("Api.csproj"), XElement.Parse("<Project />"));
+        var dockerfile = new DockerfileConfig { Image = { Image = "api" }, ExposePorts = [new PortConfig { Name = "http", Port = 8080 }] };
+        var generate = new K8sDeploymentGenerate(info, config, dockerfile, Mapper);
+        generate.Init();
         var stream = new YamlStream();
-        stream.Load(new StringReader(GenerateText(config)));
+        stream.Load(new StringReader(generate.Generate()));
         return stream.Documents.Select(d => (YamlMappingNode)d.RootNode).ToDictionary(d => At(d, "kind").ToString());
     }
 
@@ -58,10 +54,10 @@ public class K8sDeploymentGenerateTests
     [Fact]
     public void Service_port_is_named_after_its_exposed_port_with_a_plain_numeric_target_port()
     {
-        var text = GenerateText(WithServicePort());
-
-        Assert.Contains("targetPort: 8080\n", text);
         var port = (YamlMappingNode)((YamlSequenceNode)At(Generate(WithServicePort())["Service"], "spec", "ports"))[0];
+
+        var targetPort = (YamlScalarNode)port["targetPort"];
+        Assert.Equal(("8080", ScalarStyle.Plain), (targetPort.Value, targetPort.Style));
         Assert.Equal("http", port["name"].ToString());
         Assert.Equal("TCP", port["protocol"].ToString());
     }
