@@ -31,7 +31,7 @@ internal static class GenerateHelper
         var config = File.Exists(configPath)
             ? JsonSerializer.Deserialize<K8sGenCliConfig>(File.ReadAllText(configPath), JsonHelper.JsonSerializerOptions)!
             : new K8sGenCliConfig();
-        config.Dockerfile.Image.Image ??= info.PackageId.ToLower();
+        (config.Dockerfile.Image ??= new()).Image ??= info.PackageId.ToLower();
 
         var outFolder = Directory.CreateDirectory(Path.Combine(input.ProjectFolderFull, input.OutFolder)).FullName;
         var generators = new Dictionary<string, IStringGenerate>

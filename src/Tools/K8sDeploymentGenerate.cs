@@ -27,7 +27,7 @@ public class K8sDeploymentGenerate : IStringGenerate
         this.mapper = mapper;
         this.k8SConfig = k8SConfig;
         this.dockerfileConfig = dockerfileConfig;
-        this.k8SConfig.Name ??= dockerfileConfig?.Image?.Image.Replace('.', '-')??dotnetProjectInfo.PackageId.ToLower().Replace('.', '-');
+        this.k8SConfig.Name ??= dockerfileConfig?.Image?.Image?.Replace('.', '-')??dotnetProjectInfo.PackageId.ToLower().Replace('.', '-');
     }
     public string Generate()
     {
@@ -84,7 +84,7 @@ public class K8sDeploymentGenerate : IStringGenerate
         
         if (dockerfileConfig?.ExposePorts != null && dockerfileConfig.ExposePorts.Count > 0)
         {
-            var container = Array.Find(k8SConfig.Containers,m => dockerfileConfig.Image.Image.Equals(m.Name));
+            var container = Array.Find(k8SConfig.Containers,m => dockerfileConfig.Image?.Image?.Equals(m.Name) == true);
             container ??=   Array.Find(k8SConfig.Containers,m =>    m.Name == null ) ?? k8SConfig.Containers.FirstOrDefault();
             
             if (container != null)

@@ -102,6 +102,17 @@ public class CommandTests
     }
 
     [Fact]
+    public void A_null_image_in_the_settings_is_named_after_the_project()
+    {
+        var folder = Path.Combine(TestProject.NewFolder(), "Api");
+        TestProject.Create(folder, settings: """{ "Dockerfile": { "Image": null, "ExposePorts": [ { "Name": "http", "Port": 8080 } ] } }""");
+
+        Assert.Equal(0, TestProject.Run(folder, "gen"));
+
+        Assert.Contains("image: '{{registry_host}}/api:{{tag}}'", File.ReadAllText(Path.Combine(folder, "k8s-deployment.yaml")));
+    }
+
+    [Fact]
     public void A_folder_without_a_project_file_ends_in_the_handler()
     {
         Assert.Equal(-99, TestProject.Run(TestProject.NewFolder(), "gen"));

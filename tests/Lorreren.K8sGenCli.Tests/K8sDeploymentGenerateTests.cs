@@ -15,10 +15,10 @@ public class K8sDeploymentGenerateTests
     /// <summary>
     /// The manifest's documents, each by its kind.
     /// </summary>
-    private static Dictionary<string, YamlMappingNode> Generate(K8sDeploymentConfig config)
+    private static Dictionary<string, YamlMappingNode> Generate(K8sDeploymentConfig config, string? image = "api")
     {
         var info = new DotnetProjectInfo(new FileInfo("Api.csproj"), XElement.Parse("<Project />"));
-        var dockerfile = new DockerfileConfig { Image = { Image = "api" }, ExposePorts = [new PortConfig { Name = "http", Port = 8080 }] };
+        var dockerfile = new DockerfileConfig { Image = { Image = image }, ExposePorts = [new PortConfig { Name = "http", Port = 8080 }] };
         var generate = new K8sDeploymentGenerate(info, config, dockerfile, Mapper);
         generate.Init();
         var stream = new YamlStream();
@@ -81,5 +81,16 @@ public class K8sDeploymentGenerateTests
         Assert.Equal(new Dictionary<string, string> { ["cpu"] = "250m" }, Map(At(app, "resources", "requests")));
         Assert.False(app.Children.ContainsKey("imagePullPolicy"));
         Assert.Equal("Always", At(containers[1], "imagePullPolicy").ToString());
+    }
+
+    [Fact]
+    public void Exposed_ports_go_to_the_unnamed_container_when_no_image_is_named()
+    {
+        var manifest = Generate(new K8sDeploymentConfig { Containers = [new() { Image = "busybox" }] }, image: null);
+
+        var container = At(manifest["Deployment"], "spec", "template", "spec", "containers");
+        var port = ((YamlSequenceNode)At(((YamlSequenceNode)container)[0], "ports"))[0];
+        Assert.Equal(new Dictionary<string, string> { ["name"] = "http", ["containerPort"] = "8080" }, Map(port));
+        Assert.Equal("api", At(manifest["Deployment"], "metadata", "name").ToString());
     }
 }
