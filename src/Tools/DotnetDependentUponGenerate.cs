@@ -70,9 +70,8 @@ public class DotnetDependentUponGenerate : IDotnetDependentUponGenerate
 
     private static void Write(XDocument doc, string path)
     {
-        var xml_path = path;
         var xml_settings = new XmlWriterSettings() { Indent = true, IndentChars = "    ", OmitXmlDeclaration = true, Encoding = Encoding.UTF8 };
-        using var writer = XmlWriter.Create(xml_path, xml_settings);
+        using var writer = XmlWriter.Create(path, xml_settings);
         doc.WriteTo(writer);
     }
     #endregion Method
