@@ -16,7 +16,7 @@ internal static class K8sServiceSpecExtensions
             return null;
         }
 
-        var obj = new ServiceSpecV1
+        var serviceSpec = new ServiceSpecV1
         {
             Type = k8SServiceSpec.Type.ToString(),
         };
@@ -25,14 +25,14 @@ internal static class K8sServiceSpecExtensions
         {
             foreach (var item in selector)
             {
-                obj.Selector.Add(item.Key, item.Value);
+                serviceSpec.Selector.Add(item.Key, item.Value);
             }
         }
 
         // Ports is enumerated directly, so it must not be null.
         foreach (var item in k8SServiceSpec.Ports)
         {
-            obj.Ports.Add(new ServicePortV1
+            serviceSpec.Ports.Add(new ServicePortV1
             {
                 Name = item.Name,
                 NodePort = item.NodePort,
@@ -41,7 +41,7 @@ internal static class K8sServiceSpecExtensions
                 TargetPort = item.TargetPort,
             });
         }
-        return obj;
+        return serviceSpec;
     }
 
 }

@@ -21,13 +21,13 @@ internal static class PackageHelper
         {
             using var httpClient = new HttpClient();
             httpClient.BaseAddress = new Uri(Environment.GetEnvironmentVariable("K8SGENCLI_FEED") ?? "https://packages.example");
-            var str = httpClient.GetStringAsync(
+            var json = httpClient.GetStringAsync(
                 "/nuget/lorreren-packages/v3/flatcontainer/lorreren.k8sgencli/index.json")
                 .Result;
 
             // The last "versions" entry counts as the newest, e.g. ["1.0.0","1.2.0"] gives 1.2.0.
             // A string Version cannot parse ends in the catch.
-            var latestVersion = new Version(Newtonsoft.Json.Linq.JObject.Parse(str)[
+            var latestVersion = new Version(Newtonsoft.Json.Linq.JObject.Parse(json)[
                 "versions"]
               .ToObject<string[]>().Last());
             // An equal or newer running version prints nothing more.

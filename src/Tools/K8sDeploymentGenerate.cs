@@ -31,21 +31,21 @@ public class K8sDeploymentGenerate : IStringGenerate
     }
     public string Generate()
     {
-        var sb = new List<string>();
+        var documents = new List<string>();
         if (k8SConfig.ServiceSpec is { Ports.Count: > 0 })
         {
             var svcModel = mapper.Map<ServiceV1>(k8SConfig);
             using var writer = new StringWriter();
             serializer.Serialize(writer, svcModel);
-            sb.Add(writer.ToString());
+            documents.Add(writer.ToString());
         }
        
-        var configModel = mapper.Map<DeploymentV1>(k8SConfig); 
-        using var writerConfig = new StringWriter();
-        serializer.Serialize(writerConfig, configModel);
-        sb.Add(writerConfig.ToString());
+        var deploymentModel = mapper.Map<DeploymentV1>(k8SConfig); 
+        using var deploymentWriter = new StringWriter();
+        serializer.Serialize(deploymentWriter, deploymentModel);
+        documents.Add(deploymentWriter.ToString());
         
-        return string.Join($"{Environment.NewLine}---{Environment.NewLine}", sb);
+        return string.Join($"{Environment.NewLine}---{Environment.NewLine}", documents);
     }
     public void Init()
     {

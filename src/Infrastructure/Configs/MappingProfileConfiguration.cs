@@ -17,7 +17,7 @@ internal class MappingProfileConfiguration : Profile
     {
         // The service selector (app and tier set to the name) must match the pod template labels
         // below, or the service reaches no pods.
-        _ = CreateMap<K8sDeploymentConfig, ServiceV1>()
+        CreateMap<K8sDeploymentConfig, ServiceV1>()
             .ForMember(s => s.Kind, s => s.MapFrom(f => "Service"))
             .ForMember(s => s.ApiVersion, s => s.MapFrom(f => "v1"))
             .ForMember(s => s.Metadata, s
@@ -32,7 +32,7 @@ internal class MappingProfileConfiguration : Profile
                 s => s.MapFrom(f => f.ServiceSpec
                     .ToServiceSpecV1(new Dictionary<string, string> { { "app", f.GetName() }, { "tier", f.GetName() } }))
             );
-        _ = CreateMap<K8sDeploymentConfig, DeploymentV1>()
+        CreateMap<K8sDeploymentConfig, DeploymentV1>()
             .ForMember(f => f.ApiVersion, s => s.MapFrom(f => "apps/v1"))
             .ForMember(f => f.Kind, s => s.MapFrom(f => "Deployment"))
             .AfterMap((s, t, c) =>
@@ -101,9 +101,9 @@ internal class MappingProfileConfiguration : Profile
                     }
                 }
             });
-        _ = CreateMap<K8sVolume, VolumeV1>();
-        _ = CreateMap<K8sVolumeConfigMap, ConfigMapVolumeSourceV1>();
-        _ = CreateMap<K8sContainer, ContainerV1>()
+        CreateMap<K8sVolume, VolumeV1>();
+        CreateMap<K8sVolumeConfigMap, ConfigMapVolumeSourceV1>();
+        CreateMap<K8sContainer, ContainerV1>()
             .ForMember(t => t.ImagePullPolicy, s =>
             {
                 // The condition skips a missing policy; without it, a null nullable's ToString
@@ -113,17 +113,17 @@ internal class MappingProfileConfiguration : Profile
             })
             .AfterMap((s, t, c) => { })
             ;
-        _ = CreateMap<K8sContainerVolumeMount, VolumeMountV1>();
-        _ = CreateMap<K8sContainerPort, ContainerPortV1>();
-        _ = CreateMap<K8sContainerEnv, EnvVarV1>();
+        CreateMap<K8sContainerVolumeMount, VolumeMountV1>();
+        CreateMap<K8sContainerPort, ContainerPortV1>();
+        CreateMap<K8sContainerEnv, EnvVarV1>();
         // PortConfig.Port becomes ContainerPort in both target types.
-        _ = CreateMap<PortConfig, K8sContainerPort>()
+        CreateMap<PortConfig, K8sContainerPort>()
             .ForMember(t => t.ContainerPort, s => s.MapFrom(f => f.Port));
-        _ = CreateMap<PortConfig, ContainerPortV1>()
+        CreateMap<PortConfig, ContainerPortV1>()
             .ForMember(t => t.ContainerPort, s => s.MapFrom(f => f.Port));
         // Limits and Requests are filled by key so that only given values appear. For example,
         // Memory "512Mi" with CPU null yields limits holding only "memory".
-        _ = CreateMap<K8sContainerResources, ResourceRequirementsV1>()
+        CreateMap<K8sContainerResources, ResourceRequirementsV1>()
             .ForMember(t => t.Limits, s => s.Ignore())
             .ForMember(t => t.Requests, s => s.Ignore())
             .AfterMap((s, t) =>
